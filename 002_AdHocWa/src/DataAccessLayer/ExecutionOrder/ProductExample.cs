@@ -1,6 +1,6 @@
 using AdHocWaApi;
 using AdHocWaApi.BusinessLayer;
-using AdHocWaApi.DataAccessLayer;
+using AdHocWaApi.DataRepository;
 using AdHocWaApi.Models;
 using System;
 using System.Collections.Generic;
