@@ -41,7 +41,9 @@ INSERT INTO [dbo].[Categories] ([CategoryName], [Description]) VALUES
     ('Confections', 'Desserts, candies, and sweet breads'),
     ('Dairy Products', 'Cheeses'),
     ('Grains/Cereals', 'Breads, crackers, pasta, and cereal'),
-    ('Produce', 'Dried fruit and bean curd');
+    ('Produce', 'Dried fruit and bean curd'),
+    ('Meat/Poultry', 'Prepared meats'),
+    ('Seafood', 'Seaweed and fish');
 
 INSERT INTO [dbo].[Suppliers] ([CompanyName], [ContactName], [ContactTitle], [Address], [City], [Region], [PostalCode], [Country], [Phone], [Fax], [HomePage]) VALUES
     ('Harbor Tea Traders', 'Alice Moreau', 'Purchasing Manager', '12 Quay Street', 'Bristol', NULL, 'BS1 4DJ', 'UK', '0117 555 0101', NULL, NULL),
@@ -55,7 +57,8 @@ INSERT INTO [dbo].[Suppliers] ([CompanyName], [ContactName], [ContactTitle], [Ad
     ('Island Coffee Roasters', 'Ivy Tanaka', 'Sales Representative', '5 Harbor View', 'Kailua', 'HI', '96734', 'USA', '(808) 555-0505', NULL, NULL),
     ('Juniper Preserves', 'Jonas Weber', 'Product Manager', 'Lindenstrasse 14', 'Freiburg', NULL, '79098', 'Germany', '0761 555 014', NULL, NULL),
     ('Kestrel Noodle House', 'Kenji Mori', 'Owner', '2-8 Minato', 'Osaka', NULL, '552-0021', 'Japan', '06-5555-0208', NULL, NULL),
-    ('Lakeside Cheese Co', 'Laura Novak', 'Quality Manager', '40 Shore Drive', 'Madison', 'WI', '53703', 'USA', '(608) 555-0440', NULL, NULL);
+    ('Lakeside Cheese Co', 'Laura Novak', 'Quality Manager', '40 Shore Drive', 'Madison', 'WI', '53703', 'USA', '(608) 555-0440', NULL, NULL),
+    ('Mill Creek Farms', 'Maria Lopez', 'Sales Agent', '8 Mill Road', 'Cork', NULL, 'T12 X2F4', 'Ireland', '021 555 0808', NULL, NULL);
 
 INSERT INTO [dbo].[Products] ([ProductName], [SupplierID], [CategoryID], [QuantityPerUnit], [UnitPrice], [UnitsInStock], [UnitsOnOrder], [ReorderLevel], [Discontinued]) VALUES
     ('Harbor Breakfast Tea', 1, 1, '10 boxes x 20 bags', 18.00, 39, 0, 10, 0),

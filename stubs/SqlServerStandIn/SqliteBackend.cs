@@ -106,8 +106,9 @@ namespace SqlServerStandIn
             // as SQL Server's default collation does.
             sql = Regex.Replace(sql, @"(@\w+\s*=\s*'[^']*')", "$1 COLLATE NOCASE");
 
-            // The schema's int IDENTITY(1,1) key: an INTEGER PRIMARY KEY numbers new rows itself.
-            sql = Regex.Replace(sql, @"\bint\s+IDENTITY\s*\(\s*1\s*,\s*1\s*\)", "INTEGER", RegexOptions.IgnoreCase);
+            // The schema's int IDENTITY(1,1) ... PRIMARY KEY: SQLite numbers the rows of an INTEGER
+            // PRIMARY KEY itself, and with AUTOINCREMENT never reuses a deleted row's key.
+            sql = Regex.Replace(sql, @"\bint\s+IDENTITY\s*\(\s*1\s*,\s*1\s*\)(.*?PRIMARY\s+KEY)", "INTEGER$1 AUTOINCREMENT", RegexOptions.IgnoreCase);
             return sql;
         }
 

@@ -13,7 +13,7 @@ namespace AdHocWa.Tests
             ProductBusinessLayer products = new ProductBusinessLayer(standIn.ConnectionString);
 
             List<string> names = (await suppliers.SelectAllAsync("companyname desc")).Select(s => s.CompanyName).ToList();
-            Assert.Equal(12, names.Count);
+            Assert.Equal(13, names.Count);
             Assert.Equal(names.OrderByDescending(n => n, StringComparer.Ordinal), names);
 
             // A comma list sorts by each part in turn; a part that names no property is skipped.

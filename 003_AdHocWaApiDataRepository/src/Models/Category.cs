@@ -11,7 +11,7 @@ namespace AdHocWaApi.Models
     {
         public int CategoryID { get; set; }
 
-        public string CategoryName { get; set; } = string.Empty;
+        public string CategoryName { get; set; } = null!;
 
         public string? Description { get; set; }
     }

@@ -12,7 +12,7 @@ namespace AdHocWaApi.Models
     {
         public int ProductID { get; set; }
 
-        public string ProductName { get; set; } = string.Empty;
+        public string ProductName { get; set; } = null!;
 
         public int? SupplierID { get; set; }
 

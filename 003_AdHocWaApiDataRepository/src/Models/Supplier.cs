@@ -11,7 +11,7 @@ namespace AdHocWaApi.Models
     {
         public int SupplierID { get; set; }
 
-        public string CompanyName { get; set; } = string.Empty;
+        public string CompanyName { get; set; } = null!;
 
         public string? ContactName { get; set; }
 
