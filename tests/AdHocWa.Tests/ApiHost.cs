@@ -1,3 +1,4 @@
+using System.Net;
 using System.Text;
 using System.Text.Json.Nodes;
 using AdHocWaSrvcs.ApiControllers.Base;
@@ -19,7 +20,7 @@ namespace AdHocWa.Tests
             _factory = new WebApplicationFactory<SupplierApiController>()
                 .WithWebHostBuilder(builder => builder.UseSetting("ConnectionStrings:AdHocWa", _standIn.ConnectionString));
             if (onLoopbackPort)
-                _factory.UseKestrel(0);
+                _factory.UseKestrel(options => options.Listen(IPAddress.Loopback, 0));
             Client = _factory.CreateClient();
         }
 
