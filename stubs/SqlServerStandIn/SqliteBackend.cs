@@ -7,7 +7,7 @@ using Microsoft.Data.Sqlite;
 namespace SqlServerStandIn
 {
     /// <summary>The SQL Server type that a result column is sent as.</summary>
-    internal enum ColumnType { Int, SmallInt, Bit, Money, Float, Text }
+    internal enum ColumnType { Int, SmallInt, Bit, Money, Text }
 
     internal sealed record Column(string Name, ColumnType Type);
 
@@ -84,7 +84,7 @@ namespace SqlServerStandIn
             string sql = tsql.Replace("[dbo].", string.Empty);
 
             // DECLARE @alias int = @parameter; drop it and read the parameter where the alias stands.
-            foreach (Match declare in Regex.Matches(sql, @"DECLARE\s+(@\w+)\s+\w+(?:\s*\([^)]*\))?\s*=\s*(@\w+)\s*;", RegexOptions.IgnoreCase))
+            foreach (Match declare in Regex.Matches(sql, @"DECLARE\s+(@\w+)\s+\w+\s*=\s*(@\w+)\s*;", RegexOptions.IgnoreCase))
             {
                 sql = sql.Replace(declare.Value, string.Empty);
                 sql = Regex.Replace(sql, Regex.Escape(declare.Groups[1].Value) + @"\b", declare.Groups[2].Value);
@@ -129,12 +129,7 @@ namespace SqlServerStandIn
                 return ColumnType.Int;
             if (type.Contains("char") || type.Contains("text"))
                 return ColumnType.Text;
-            return values.FirstOrDefault(value => value is not DBNull) switch
-            {
-                long => ColumnType.Int,
-                double => ColumnType.Float,
-                _ => ColumnType.Text
-            };
+            return values.FirstOrDefault(value => value is not DBNull) is long ? ColumnType.Int : ColumnType.Text;
         }
     }
 }

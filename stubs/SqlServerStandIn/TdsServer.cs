@@ -204,8 +204,8 @@ namespace SqlServerStandIn
         }
 
         /// <summary>
-        /// Reads one RPC parameter value after its TYPE_INFO: int, smallint, bit, decimal,
-        /// nvarchar and ntext, as SqlClient sends them. NULL comes back as DBNull.Value.
+        /// Reads one RPC parameter value after its TYPE_INFO: int, smallint, bit, decimal and
+        /// nvarchar, as SqlClient sends them. NULL comes back as DBNull.Value.
         /// </summary>
         private static object ReadValue(BinaryReader r)
         {
@@ -256,13 +256,6 @@ namespace SqlServerStandIn
                     ushort length = r.ReadUInt16();
                     return length == 0xFFFF ? DBNull.Value : Encoding.Unicode.GetString(r.ReadBytes(length));
                 }
-                case 0x63: // NTEXT
-                {
-                    r.ReadInt32();
-                    r.ReadBytes(5); // collation
-                    int length = r.ReadInt32();
-                    return length == -1 ? DBNull.Value : Encoding.Unicode.GetString(r.ReadBytes(length));
-                }
                 default:
                     throw new NotSupportedException("The stand-in takes no parameter of type 0x" + type.ToString("X2") + ".");
             }
@@ -292,7 +285,6 @@ namespace SqlServerStandIn
                     case ColumnType.SmallInt: w.Write(new byte[] { 0x26, 2 }); break;
                     case ColumnType.Bit: w.Write(new byte[] { 0x68, 1 }); break;
                     case ColumnType.Money: w.Write(new byte[] { 0x6A, 9, 19, 4 }); break;
-                    case ColumnType.Float: w.Write(new byte[] { 0x6D, 8 }); break;
                     default: w.Write(new byte[] { 0xE7, 0x40, 0x1F, 0x09, 0x04, 0xD0, 0x00, 0x34 }); break; // max 8000 bytes
                 }
                 WriteBVarchar(w, column.Name);
@@ -335,10 +327,6 @@ namespace SqlServerStandIn
                     w.Write((byte)9);
                     w.Write((byte)(money < 0 ? 0 : 1));
                     w.Write((long)(Math.Abs(money) * 10000));
-                    break;
-                case ColumnType.Float:
-                    w.Write((byte)8);
-                    w.Write(Convert.ToDouble(value));
                     break;
                 default:
                     byte[] text = Encoding.Unicode.GetBytes(Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture)!);
