@@ -106,6 +106,10 @@ namespace SqlServerStandIn
             // as SQL Server's default collation does.
             sql = Regex.Replace(sql, @"(@\w+\s*=\s*'[^']*')", "$1 COLLATE NOCASE");
 
+            // The schema's nvarchar(n) columns refuse a longer value, as SQL Server does ("String or
+            // binary data would be truncated"); SQLite keeps any length unless a CHECK refuses it.
+            sql = Regex.Replace(sql, @"(\[\w+\])\s+nvarchar\s*\(\s*(\d+)\s*\)", "$1 nvarchar($2) CHECK (length($1) <= $2)", RegexOptions.IgnoreCase);
+
             // The schema's int IDENTITY(1,1) ... PRIMARY KEY: SQLite numbers the rows of an INTEGER
             // PRIMARY KEY itself, and with AUTOINCREMENT never reuses a deleted row's key.
             sql = Regex.Replace(sql, @"\bint\s+IDENTITY\s*\(\s*1\s*,\s*1\s*\)(.*?PRIMARY\s+KEY)", "INTEGER$1 AUTOINCREMENT", RegexOptions.IgnoreCase);

@@ -72,14 +72,17 @@ namespace AdHocWa.Tests
             Assert.Equal(["Nordic Oats"], await CompanyNamesAsync("city=Turku"));
         }
 
-        [Fact]
-        public async Task AddWithAnEmptyCompanyNameShowsTheFormAgainWithTheError()
+        /// <summary>An empty Company Name is refused by the form, one longer than its 40 characters by the database.</summary>
+        [Theory]
+        [InlineData("", "The CompanyName field is required.")]
+        [InlineData("Northern Lights Organic Produce Cooperative", "The supplier was not saved")]
+        public async Task AddThatIsRefusedShowsTheFormAgainWithTheError(string companyName, string error)
         {
             HttpResponseMessage response = await PostFormAsync("/Supplier/Add", "/Supplier/Add",
-                ("returnUrl", "/Supplier/ListReadOnly"), ("Supplier.CompanyName", ""), ("Supplier.City", "Turku"));
+                ("returnUrl", "/Supplier/ListReadOnly"), ("Supplier.CompanyName", companyName), ("Supplier.City", "Turku"));
             string page = await response.Content.ReadAsStringAsync();
             Assert.Equal(HttpStatusCode.OK, response.StatusCode);
-            Assert.Contains("The CompanyName field is required.", page);
+            Assert.Contains(error, page);
             Assert.Contains("value=\"Turku\"", page);
             Assert.Empty(await CompanyNamesAsync("city=Turku"));
         }
@@ -132,6 +135,9 @@ namespace AdHocWa.Tests
             await _web.PostAsync("/Supplier/ListCrud", new FormUrlEncodedContent(new Dictionary<string, string>
                 { ["inputSubmit"] = "Update", ["serializedData"] = "{\"SupplierID\":1,\"CompanyName\":\"Harbor Teas\",\"Country\":\"Chile\"}" }));
             Assert.Equal(["Harbor Teas", "Page Added"], await CompanyNamesAsync("country=Chile"));
+            HttpResponseMessage refused = await _web.PostAsync("/Supplier/ListCrud", new FormUrlEncodedContent(new Dictionary<string, string>
+                { ["inputSubmit"] = "Add", ["serializedData"] = "{\"Country\":\"Chile\"}" }));
+            Assert.Equal(HttpStatusCode.BadRequest, refused.StatusCode);
         }
 
         [Fact]
@@ -161,6 +167,8 @@ namespace AdHocWa.Tests
             await _web.PostAsJsonAsync("/Supplier/ListInlineAdd", "\"CompanyName\":\"Inline Added\",\"Country\":\"Chile\"");
             await _web.PostAsJsonAsync("/Supplier/ListInlineUpdate", "\"SupplierID\":3,\"CompanyName\":\"Copper Sweets\",\"Country\":\"Chile\"");
             Assert.Equal(["Copper Sweets", "Inline Added"], await CompanyNamesAsync("country=Chile"));
+            HttpResponseMessage refused = await _web.PostAsJsonAsync("/Supplier/ListInlineAdd", "\"Country\":\"Chile\"");
+            Assert.Equal(HttpStatusCode.BadRequest, refused.StatusCode);
         }
 
         [Fact]

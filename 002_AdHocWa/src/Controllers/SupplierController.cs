@@ -88,7 +88,8 @@ namespace AdHocWa.Controllers
         
         try
         {
-          await AddEditSupplierAsync(_supplierViewModel, operation, true);
+          var result = await AddEditSupplierAsync(_supplierViewModel, operation, true);
+          if (!(result is OkResult)) return result;
         }
         catch (Exception ex)
         {
@@ -96,6 +97,7 @@ namespace AdHocWa.Controllers
         }
       }
 
+      if (!ModelState.IsValid) return BadRequest(ModelState);
       return Json(true);
     }
 
@@ -306,7 +308,9 @@ namespace AdHocWa.Controllers
       {
         try
         {
-          await AddEditSupplierAsync(supplierViewModel, operation);
+          var result = await AddEditSupplierAsync(supplierViewModel, operation);
+          if (!(result is OkResult))
+            throw new Exception("The supplier was not saved: " + (result as ObjectResult)?.Value);
 
           if (Url.IsLocalUrl(returnUrl))
           {
@@ -356,7 +360,8 @@ namespace AdHocWa.Controllers
       _supplierViewModel.Supplier = 
         JsonConvert.DeserializeObject<Supplier>("{" + modelString + "}");
       
-      await AddEditSupplierAsync(_supplierViewModel, operation, true);
+      var result = await AddEditSupplierAsync(_supplierViewModel, operation, true);
+      if (!(result is OkResult)) return result;
 
       return Json(true);
     }
@@ -371,11 +376,9 @@ namespace AdHocWa.Controllers
                               int page,
                               int totalRecords)
     {
-      string jsonData;
       if (objSuppliersList == null)
       {
-        jsonData = "{ total = 0, page = 0, records = 0, rows = null }";
-        return Json(jsonData);
+        return Json(new { total = 0, page = 0, records = 0, rows = (object)null });
       }
 
       var rowData = new {total = totalPages, page, records = totalRecords, 
