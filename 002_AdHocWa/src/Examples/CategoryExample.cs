@@ -25,8 +25,8 @@ namespace AdHocWa.Examples
         /// </summary>
         private async void SelectAllAsync()
         {
-            // Stays null unless the service answers with a success status; the later Sort relies
-            // on the call having succeeded.
+            // Stays null when the service answers with a failure status or no list; the method then
+            // returns before the Sort.
             List<Category>? objCategoriesList = null;
 
             using (var client = new HttpClient())
@@ -42,9 +42,11 @@ namespace AdHocWa.Examples
                 }
             }
 
+            if (objCategoriesList == null)
+                return;
+
             // Sort then Reverse gives descending order by category name, given that ByCategoryName
-            // orders ascending. If the request failed, objCategoriesList is still null here and
-            // Sort throws a NullReferenceException.
+            // orders ascending.
             objCategoriesList.Sort(CategoryBusinessLayer.ByCategoryName);
             objCategoriesList.Reverse();
 

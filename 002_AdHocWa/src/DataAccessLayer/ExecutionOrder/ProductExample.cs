@@ -4,6 +4,7 @@ using AdHocWaApi.DataRepository;
 using AdHocWaApi.Models;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http.Headers;
 using System.Net.Http;
@@ -51,6 +52,8 @@ namespace AdHocWa.DataAccessLayer.ExecutionOrder
                     objProductsList = JsonConvert.DeserializeObject<List<Product>>(responseBody);
                 }
             }
+            if (objProductsList == null)
+                return;
             // Sort uses the comparison from ByProductName, and Reverse flips it. So if that
             // comparison sorts names A, B, C, the loop sees C, B, A.
             objProductsList.Sort(ProductBusinessLayer.ByProductName);
@@ -209,9 +212,9 @@ namespace AdHocWa.DataAccessLayer.ExecutionOrder
             objProduct.SupplierID = 1;
             objProduct.CategoryID = 1;
             objProduct.QuantityPerUnit = "10 boxes x 20 bags";
-            // Convert.ToDecimal parses with the current culture. "18.0000" gives 18 only where '.'
-            // is the decimal separator.
-            objProduct.UnitPrice = Convert.ToDecimal("18.0000");
+            // Parsed with the invariant culture, so "18.0000" gives 18 whatever the current culture's
+            // decimal separator.
+            objProduct.UnitPrice = Convert.ToDecimal("18.0000", CultureInfo.InvariantCulture);
             objProduct.UnitsInStock = 39;
             objProduct.UnitsOnOrder = 0;
             objProduct.ReorderLevel = 10;
@@ -244,7 +247,7 @@ namespace AdHocWa.DataAccessLayer.ExecutionOrder
             objProduct.SupplierID = 1;
             objProduct.CategoryID = 1;
             objProduct.QuantityPerUnit = "10 boxes x 20 bags";
-            objProduct.UnitPrice = Convert.ToDecimal("18.0000");
+            objProduct.UnitPrice = Convert.ToDecimal("18.0000", CultureInfo.InvariantCulture);
             objProduct.UnitsInStock = 39;
             objProduct.UnitsOnOrder = 0;
             objProduct.ReorderLevel = 10;
