@@ -89,7 +89,7 @@ namespace AdHocWaSrvcs.ApiControllers.Base
             int startRowIndex = ((page * rows) - rows);
 
             var objCategoriesList = await _categoryBusinessLayer.SelectSkipAndTakeAsync
-                (rows, startRowIndex, BuildSortExpression(sidx, sord));
+                (rows, startRowIndex, GetSortExpression(BuildSortExpression(sidx, sord)));
 
             return objCategoriesList;
         }
@@ -125,7 +125,7 @@ namespace AdHocWaSrvcs.ApiControllers.Base
             int startRowIndex = ((page * rows) - rows);
 
             var objCategoriesList = await _categoryBusinessLayer.SelectSkipAndTakeDynamicWhereAsync(categoryID,
-                categoryName, rows, startRowIndex, BuildSortExpression(sidx, sord));
+                categoryName, rows, startRowIndex, GetSortExpression(BuildSortExpression(sidx, sord)));
 
             return objCategoriesList;
         }
@@ -137,7 +137,7 @@ namespace AdHocWaSrvcs.ApiControllers.Base
             int startRowIndex = ((page * rows) - rows);
             
             List<Category> objCategoriesList = await _categoryBusinessLayer.SelectSkipAndTakeAsync(rows, startRowIndex,
-                BuildSortExpression(sidx, sord));
+                GetSortExpression(BuildSortExpression(sidx, sord)));
             
             return objCategoriesList;
         }
@@ -170,8 +170,8 @@ namespace AdHocWaSrvcs.ApiControllers.Base
         [HttpGet]
         public async Task<List<Category>> SelectSkipAndTakeBySortExprsn(int rows, int startRowIndex, string sortByExpression)
         {
-            // Unlike the grid endpoints, these take a raw sort expression, so it is normalized
-            // before use.
+            // These take a raw sort expression, not the grid's sidx and sord; it is normalized
+            // before use too.
             sortByExpression = GetSortExpression(sortByExpression);
 
             var objCategoriesList = await _categoryBusinessLayer.SelectSkipAndTakeAsync(rows, startRowIndex, sortByExpression);

@@ -97,9 +97,9 @@ namespace AdHocWaSrvcs.ApiControllers.Base
             // a negative start index.
             int startRowIndex = (page * rows) - rows;
 
-            // Sort is built as "sidx sord" and validated. An invalid expression throws
+            // Sort is built as "sidx sord", normalized and validated. An invalid expression throws
             // ArgumentException, which this action does not catch.
-            List<Product> objProductsList = await _productBusinessLayer.SelectSkipAndTakeAsync(rows, startRowIndex, ValidateSortExpression(sidx + " " + sord));
+            List<Product> objProductsList = await _productBusinessLayer.SelectSkipAndTakeAsync(rows, startRowIndex, GetSortExpression(sidx + " " + sord));
 
             return objProductsList;
         }
@@ -208,7 +208,7 @@ namespace AdHocWaSrvcs.ApiControllers.Base
             int startRowIndex = (page * rows) - rows;
             // When filters is empty, every filter stays null or empty, so this returns an
             // unfiltered page.
-            List<Product> objProductsList = await _productBusinessLayer.SelectSkipAndTakeDynamicWhereAsync(productID, productName, supplierID, categoryID, quantityPerUnit, unitPrice, unitsInStock, unitsOnOrder, reorderLevel, discontinued, rows, startRowIndex, ValidateSortExpression(sidx + " " + sord));
+            List<Product> objProductsList = await _productBusinessLayer.SelectSkipAndTakeDynamicWhereAsync(productID, productName, supplierID, categoryID, quantityPerUnit, unitPrice, unitsInStock, unitsOnOrder, reorderLevel, discontinued, rows, startRowIndex, GetSortExpression(sidx + " " + sord));
 
             return objProductsList;
         }
@@ -219,7 +219,7 @@ namespace AdHocWaSrvcs.ApiControllers.Base
         {
             int startRowIndex = (page * rows) - rows;
 
-            List<Product> objProductsList = await _productBusinessLayer.SelectSkipAndTakeAsync(rows, startRowIndex, ValidateSortExpression(sidx + " " + sord));
+            List<Product> objProductsList = await _productBusinessLayer.SelectSkipAndTakeAsync(rows, startRowIndex, GetSortExpression(sidx + " " + sord));
 
             return objProductsList;
         }
@@ -235,7 +235,7 @@ namespace AdHocWaSrvcs.ApiControllers.Base
             sidx = sidx.Replace(groupBy, "");
             int startRowIndex = (page * rows) - rows;
 
-            List<Product> objProductsList = await _productBusinessLayer.SelectSkipAndTakeAsync(rows, startRowIndex, ValidateSortExpression(sidx + " " + sord));
+            List<Product> objProductsList = await _productBusinessLayer.SelectSkipAndTakeAsync(rows, startRowIndex, GetSortExpression(sidx + " " + sord));
 
             return objProductsList;
         }
@@ -249,7 +249,7 @@ namespace AdHocWaSrvcs.ApiControllers.Base
             sidx = sidx.Replace(groupBy, "");
             int startRowIndex = (page * rows) - rows;
 
-            List<Product> objProductsList = await _productBusinessLayer.SelectSkipAndTakeAsync(rows, startRowIndex, ValidateSortExpression(sidx + " " + sord));
+            List<Product> objProductsList = await _productBusinessLayer.SelectSkipAndTakeAsync(rows, startRowIndex, GetSortExpression(sidx + " " + sord));
 
             return objProductsList;
         }
@@ -262,7 +262,7 @@ namespace AdHocWaSrvcs.ApiControllers.Base
             sidx = sidx.Replace(groupBy, "");
             int startRowIndex = (page * rows) - rows;
 
-            List<Product> objProductsList = await _productBusinessLayer.SelectSkipAndTakeAsync(rows, startRowIndex, ValidateSortExpression(sidx + " " + sord));
+            List<Product> objProductsList = await _productBusinessLayer.SelectSkipAndTakeAsync(rows, startRowIndex, GetSortExpression(sidx + " " + sord));
 
             return objProductsList;
         }
@@ -275,7 +275,7 @@ namespace AdHocWaSrvcs.ApiControllers.Base
             sidx = sidx.Replace(groupBy, "");
             int startRowIndex = (page * rows) - rows;
 
-            List<Product> objProductsList = await _productBusinessLayer.SelectSkipAndTakeAsync(rows, startRowIndex, ValidateSortExpression(sidx + " " + sord));
+            List<Product> objProductsList = await _productBusinessLayer.SelectSkipAndTakeAsync(rows, startRowIndex, GetSortExpression(sidx + " " + sord));
 
             return objProductsList;
         }
@@ -333,8 +333,8 @@ namespace AdHocWaSrvcs.ApiControllers.Base
         [HttpGet]
         public async Task<List<Product>> SelectSkipAndTakeBySupplierID(int? supplierID, string sidx, string sord, int page, int rows)
         {
-            // GetSortExpression defaults to ProductID when both sidx and sord are empty, unlike
-            // the methods that call ValidateSortExpression directly.
+            // GetSortExpression defaults to ProductID when sidx is empty and sord is asc, as on a
+            // grid's first load.
             string sortByExpression = GetSortExpression(sidx + " " + sord);
             int startRowIndex = (page * rows) - rows;
 

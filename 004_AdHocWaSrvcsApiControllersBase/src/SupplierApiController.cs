@@ -76,7 +76,7 @@ namespace AdHocWaSrvcs.ApiControllers.Base
         public async Task<List<Supplier>> SelectSkipAndTake(string sidx, string sord, int page, int rows)
         {
             int startRowIndex = (page * rows) - rows;
-            List<Supplier> objSuppliersList = await _supplierBusinessLayer.SelectSkipAndTakeAsync(rows, startRowIndex, BuildSortExpression(sidx, sord));
+            List<Supplier> objSuppliersList = await _supplierBusinessLayer.SelectSkipAndTakeAsync(rows, startRowIndex, GetSortExpression(BuildSortExpression(sidx, sord)));
             return objSuppliersList;
         }
 
@@ -132,7 +132,7 @@ namespace AdHocWaSrvcs.ApiControllers.Base
                                                     postalCode,
                                                     country,
                                                     phone,
-                                                    fax, rows, startRowIndex, BuildSortExpression(sidx, sord));
+                                                    fax, rows, startRowIndex, GetSortExpression(BuildSortExpression(sidx, sord)));
 
             return objSuppliersList;
         }
@@ -142,7 +142,7 @@ namespace AdHocWaSrvcs.ApiControllers.Base
         public async Task<List<Supplier>> SelectSkipAndTakeWithTotals(string sidx, string sord, int page, int rows)
         {
             int startRowIndex = (page * rows) - rows;
-            List<Supplier> objSuppliersList = await _supplierBusinessLayer.SelectSkipAndTakeAsync(rows, startRowIndex, BuildSortExpression(sidx, sord));
+            List<Supplier> objSuppliersList = await _supplierBusinessLayer.SelectSkipAndTakeAsync(rows, startRowIndex, GetSortExpression(BuildSortExpression(sidx, sord)));
             return objSuppliersList;
         }
 
