@@ -108,7 +108,6 @@ namespace AdHocWaSrvcs.ApiControllers.Base
         [HttpGet]
         public async Task<List<Product>> SelectSkipAndTakeWithFilters(string _search, string nd, int rows, int page, string sidx, string sord, string filters = "")
         {
-            int aeq = -1;
             int? productID = null;
             string productName = string.Empty;
             int? supplierID = null;
@@ -199,7 +198,7 @@ namespace AdHocWaSrvcs.ApiControllers.Base
                 productID = productID == -1 ? null : productID;
                 supplierID = supplierID == -1 ? null : supplierID;
                 categoryID = categoryID == -1 ? null : categoryID;
-                unitPrice = unitPrice == aeq ? null : unitPrice;
+                unitPrice = unitPrice == -1 ? null : unitPrice;
                 unitsInStock = unitsInStock == -1 ? null : unitsInStock;
                 unitsOnOrder = unitsOnOrder == -1 ? null : unitsOnOrder;
                 reorderLevel = reorderLevel == -1 ? null : reorderLevel;
