@@ -78,8 +78,6 @@ namespace AdHocWaApi.DataRepository {
         /// </remarks>
         internal static string SelectSkipAndTake()
         {
-			// This value is not used, because the column list is written out below.
-			string strSelectStatement = GetSelectStatement();
             StringBuilder sql = new StringBuilder();
             // @start is copied into a local variable, so callers must bind @start, @numberOfRows
             // and @sortByExpression. For example, @start = 20 with @numberOfRows = 10 returns rows
