@@ -58,7 +58,7 @@ namespace AdHocWaSrvcs.ApiControllers.Base
         {
             try
             {
-                List<int> supplierIDList = ids.Split(",").ToList().Select(int.Parse).ToList();
+                List<int> supplierIDList = ids.Split(",").Select(int.Parse).ToList();
                 await _supplierBusinessLayer.DeleteMultipleAsync(supplierIDList);
                 return Ok();
             }
