@@ -286,7 +286,7 @@ namespace AdHocWa.DataAccessLayer.ExecutionOrder
         /// </summary>
         private async void DeleteMultpleAsync()
         {
-            System.String ids = "78, 78";
+            string ids = "78, 78";
 
             using (HttpClient client = new HttpClient())
             {
