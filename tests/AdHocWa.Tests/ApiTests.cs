@@ -4,7 +4,7 @@ using Xunit;
 namespace AdHocWa.Tests
 {
     /// <summary>
-    /// The Web API's jobs (A1 to A14), each against a fresh copy of the sample data: 8 categories,
+    /// The Web API's jobs, each against a fresh copy of the sample data: 8 categories,
     /// 13 suppliers and 15 products; categories 7 and 8 and suppliers 6 and 13 have no products.
     /// </summary>
     public class ApiTests : IDisposable

@@ -9,7 +9,7 @@ using Xunit;
 namespace AdHocWa.Tests
 {
     /// <summary>
-    /// The web app's pages (W1 to W14), as its Program.cs joins it, over the Web API on a loopback
+    /// The web app's pages, as its Program.cs joins it, over the Web API on a loopback
     /// port and a fresh stand-in. Functions holds the web app's settings statically, so these run
     /// one at a time, in this one class.
     /// </summary>
