@@ -1,7 +1,7 @@
 // A stand-in for SQL Server, for running and testing this project on machines without one; it is
 // not part of the product. It listens on 127.0.0.1, answers System.Data.SqlClient and keeps its
 // data in a fresh in-memory SQLite database, created at each start from the data layer's schema
-// and sample data (003_AdHocWaApiDataRepository/Sql/AdHocWa.sql).
+// and sample data (AdHocWaApi/Sql/AdHocWa.sql).
 //
 //   dotnet run --project stubs/SqlServerStandIn [-- --port 14330 --schema path/to/schema.sql]
 using SqlServerStandIn;
